@@ -1,0 +1,4 @@
+namespace CrashHandling
+{
+    public enum CrashHandlingResult { CrashHandlingCanceled, CrashHandlingCompleted }
+}

@@ -1,0 +1,4 @@
+namespace PM
+{
+    public enum Platform { iOS, tvOS, Android, Amazon, Windows, Webplayer }
+}

@@ -1,0 +1,4 @@
+namespace Performance
+{
+    public enum DevicePerformanceClass { Low, Medium, High }
+}
