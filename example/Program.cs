@@ -37,7 +37,7 @@ public static class Program
         Show("landmark visited, message: " + scene.message.shownText + ", time limit " + GameManager.Instance.TimeLimit);
         ShowArrows();
 
-        foreach (var click in Enumerable.Range(0, 3))
+        for (int click = 0; click < 3; click++)
         {
             EngineHost.Click(scene.viewButton.gameObject);
             var cameras = CameraSettingsManager.Instance;

@@ -46,7 +46,7 @@ public class HintsTests
         scene.RunHints();
         Assert.Equal("STEP ONE: REVERSE IN_", scene.border.borderText.shownText);
 
-        GameSettings().LevelName = "level01";
+        Settings.GameSettings.Instance.levelSettings.LevelName = "level01";
         GameManager.Instance.LoadLevel();
         scene.hints.ShowHint(5);
         EngineHost.Run(1f);
@@ -54,11 +54,6 @@ public class HintsTests
         Assert.Null(scene.phoneBorder.borderText.shownText);
         scene.RunHints();
         Assert.Equal("A LANDMARK IS TO\nYOUR RIGHT_", scene.phoneBorder.borderText.shownText);
-    }
-
-    static LevelSettings GameSettings()
-    {
-        return Settings.GameSettings.Instance.levelSettings;
     }
 
     [Fact]

@@ -14,7 +14,7 @@ namespace ParkingGame.Waypoints
 
         public event System.Action<Waypoint, bool> WaypointVisited;
 
-        public List<Waypoint> Waypoints { get; private set; } = new List<Waypoint>();
+        public List<Waypoint> Waypoints { get; } = new List<Waypoint>();
         private int visitedCount;
 
         public int Count
