@@ -94,6 +94,7 @@ public class DemoScene
         scene.arrows.waypointArrowColor = new Color(0, 1, 0);
         scene.arrows.poiArrowColor = new Color(0, 0, 1);
         scene.arrows.finishArrowColor = new Color(1, 1, 0);
+        scene.arrows.fadeArrowBeforeTarget = true;
         scene.arrows.fadeDistance = 4f;
         scene.arrows.arrowOffsets.Add(new WaypointArrow.ArrowOffset { car = VehicleType.Car, offset = new Vector3(0, 2, 0), arrowPitch = 10f });
 

@@ -95,8 +95,12 @@ public class WaypointArrow : MonoBehaviour
         if (GameManager.Instance != null)
         {
             GameManager.Instance.LevelLoaded -= HandleLevelLoaded;
-            GameManager.Instance.GameFinished -= HandleGameFinished;
+            GameManager.Instance.EndGameAnimationStarted -= HandleGameFinished;
         }
+        if (WaypointManager.Instance != null)
+            WaypointManager.Instance.WaypointVisited -= HandleWaypointVisited;
+        if (PointsOfInterestManager.Instance != null)
+            PointsOfInterestManager.Instance.PointOfInterestVisited -= HandlePOIVisited;
             
     }
 
@@ -119,7 +123,7 @@ public class WaypointArrow : MonoBehaviour
             if (offsetOnModel)
                 arrows[i].modelRenderer.transform.localPosition = selectedArrowOffset.offset;
             else
-                arrows[i].modelRenderer.transform.SetPositionAndRotation(Vector3.zero, Quaternion.identity);
+                arrows[i].modelRenderer.transform.SetPositionAndRotation(arrows[i].modelTransform.position, arrows[i].modelTransform.rotation);
         }
     }
 
@@ -152,6 +156,7 @@ public class WaypointArrow : MonoBehaviour
         // arrowsCount holds how many old arrows are still available to reuse; TryReuseArrow
         // decrements it.
         arrowsCount = arrows.Count;
+        waypointArrowIndex = -1;
 
         if (!arrowsHidden)
         {
@@ -258,9 +263,9 @@ public class WaypointArrow : MonoBehaviour
                 if (!arrows[i].isVisited)
                 {
                     var color = arrows[i].arrowColor;
-                    // Within fadeDistance the target alpha is zero, so the arrow fades out over a
-                    // few frames.
-                    if (Vector3.Distance(arrows[i].targetPosition, vehicle.position) < fadeDistance)
+                    // With fading on, within fadeDistance the target alpha is zero, so the arrow
+                    // fades out over a few frames.
+                    if (fadeArrowBeforeTarget && Vector3.Distance(arrows[i].targetPosition, vehicle.position) < fadeDistance)
                     {
                         color.a = 0f;
                     }

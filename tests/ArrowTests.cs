@@ -61,15 +61,21 @@ public class ArrowTests
         EngineHost.Run(3f);
         Assert.Equal(new Color(1, 1, 0).ToString(), first.material.color.ToString());
         Assert.Equal(178.21f, Yaw(first), 1);
+
+        Object.Destroy(scene.arrows.gameObject);
+        GameManager.Instance.PlayEndGameAnimation();
+        Assert.True(first.enabled);
     }
 
     [Fact]
     public void VehicleTypeOffsetsAndSwitchesDecideTheArrows()
     {
         var scene = DemoScene.Build(new LevelSettings { VehicleType = VehicleType.Van });
+        (Resources.Load("Levels/level01") as GameObject).transform.position = new Vector3(5, 0, 0);
         GameManager.Instance.LoadLevel();
         EngineHost.Frame();
         Assert.Equal(0f, Arrows(scene)[0].transform.parent.position.y);
+        Assert.Equal(new Vector3(5, 0, 0).ToString(), Arrows(scene)[0].transform.position.ToString());
 
         var settings = Settings.GameSettings.Instance.levelSettings;
         settings.VehicleType = VehicleType.Car;
@@ -79,16 +85,18 @@ public class ArrowTests
         GameManager.Instance.LoadLevel();
         Assert.Single(Arrows(scene));
 
+        offset.disableArrows = true;
+        scene.arrows.arrowOffsets[0] = offset;
+        GameManager.Instance.LoadLevel();
+        Assert.Empty(Arrows(scene));
+        DemoScene.DriveTo(new Vector3(5, 0, 20));
+
+        offset.disableArrows = false;
         offset.disablePOIArrows = false;
         offset.disableWaypointArrow = true;
         scene.arrows.arrowOffsets[0] = offset;
         GameManager.Instance.LoadLevel();
         Assert.Equal(2, Arrows(scene).Length);
-
-        offset.disableArrows = true;
-        scene.arrows.arrowOffsets[0] = offset;
-        GameManager.Instance.LoadLevel();
-        Assert.Empty(Arrows(scene));
 
         offset = new WaypointArrow.ArrowOffset { car = VehicleType.Car, disableFinishArrow = true };
         scene.arrows.arrowOffsets[0] = offset;
