@@ -41,7 +41,7 @@ public class PointsOfInterestManager: MonoBehaviour
             PointOfInterestVisited (point);
     }
 
-    private bool canShowMassage = true;
+    private bool canShowMessage = true;
 
     void Awake()
     {
@@ -70,7 +70,7 @@ public class PointsOfInterestManager: MonoBehaviour
 
         // The bonus message is shown only outside Baby difficulty and only when time counts down,
         // where extra seconds matter.
-        canShowMassage = Settings.GameSettings.Instance.loadedLevelSettings.GameDifficulty != GameDifficulty.Baby && 
+        canShowMessage = Settings.GameSettings.Instance.loadedLevelSettings.GameDifficulty != GameDifficulty.Baby && 
             ParkingGame.GameConfiguration.GameConfigDataManager.Instance.Config.TimeSettings.TimeFlow == ParkingGame.GameConfiguration.TimeFlow.Decrease;
         POIAvalable = false;
     }
@@ -143,7 +143,7 @@ public class PointsOfInterestManager: MonoBehaviour
         {
             if (point.IsVisited)
             {
-                if (canShowMassage)
+                if (canShowMessage)
                     MessageDisplayManager.Instance.DisplayMessage("Bonus time: +" + point.timeBonus + " sec", 0.5f, 0.25f);
                 AudioManager.Instance.Play(Sound.PointOfInterest, true);
             }

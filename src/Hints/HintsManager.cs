@@ -42,7 +42,7 @@ namespace Hints
 		//queue of step hints waiting to be displayed
 		private Queue<LevelHint.StepHint> hintsQueue = new Queue<LevelHint.StepHint>();
 		//queue of hints in the currently displayed step
-		private Queue<LevelHint.Hint> sqeuenceHintsQueue = new Queue<LevelHint.Hint>();
+		private Queue<LevelHint.Hint> sequenceHintsQueue = new Queue<LevelHint.Hint>();
 
 		private LevelHintAsset hintAsset;
 		//game start hint is displaying after game start
@@ -282,11 +282,11 @@ namespace Hints
 				LevelHint.StepHint stepHint = hintsQueue.Dequeue();
 				SetHintBorderForID(stepHint.hint_id);
 				// Replaces any lines left over from a step that was cut short.
-				EnqueueList(ref sqeuenceHintsQueue, stepHint.hintsSequence, true);
+				EnqueueList(ref sequenceHintsQueue, stepHint.hintsSequence, true);
 			}
-			while (sqeuenceHintsQueue.Count > 0)
+			while (sequenceHintsQueue.Count > 0)
 			{
-				LevelHint.Hint hint = sqeuenceHintsQueue.Dequeue();
+				LevelHint.Hint hint = sequenceHintsQueue.Dequeue();
 				activeBorder.SelectIcon(hint.hintType, hint.side);
 				PlaySound();
 				if (hintBorderOpened != true)
@@ -583,11 +583,11 @@ namespace Hints
 				return;
 			}
 
-			// The clip is not swapped while it plays; WiatAnSetSound retries after playback stops.
+			// The clip is not swapped while it plays; WaitAndSetSound retries after playback stops.
 			if (audioSource.isPlaying)
 			{
 				//if music is playing set new one after
-				StartCoroutine("WiatAnSetSound");
+				StartCoroutine("WaitAndSetSound");
 			}
 			else if (sounds.Length > 0)
 			{
@@ -596,7 +596,7 @@ namespace Hints
 			}
 		}
 
-		private IEnumerator WiatAnSetSound()
+		private IEnumerator WaitAndSetSound()
 		{
 			while (audioSource.isPlaying)
 			{
