@@ -444,8 +444,8 @@ namespace Hints
 			if (skipTextBox == true)
 			{
 				skipTextBox = false;
-				float tt = Time.realtimeSinceStartup;
-				while (skipTextBox == false && Time.realtimeSinceStartup - tt < 2.0f)
+				float skipTime = Time.realtimeSinceStartup;
+				while (skipTextBox == false && Time.realtimeSinceStartup - skipTime < 2.0f)
 				{
 					yield return new WaitForSeconds(0.1f);
 				}
@@ -511,29 +511,29 @@ namespace Hints
 			else if (_typingAnim_str == " ")
 			{
 
-				string _str_tmp = string.Empty;
-				int _typingAnim_tmp_ = i;
-				int _typingAnim_tmp_ii = 0;
+				string nextLetter = string.Empty;
+				int nextIndex = i;
+				int nextWordLength = 0;
 
-				while (_str_tmp != " ")
+				while (nextLetter != " ")
 				{
-					_typingAnim_tmp_++;
-					if (textToType.Length == _typingAnim_tmp_)
+					nextIndex++;
+					if (textToType.Length == nextIndex)
 					{
-						_str_tmp = " ";
+						nextLetter = " ";
 					}
 					else
 					{
-						_str_tmp = textToType[_typingAnim_tmp_].ToString();
+						nextLetter = textToType[nextIndex].ToString();
 					}
 
-					_typingAnim_tmp_ii++;
+					nextWordLength++;
 				}
 
 				// E.g. limit 36, 30 letters on the line, next word "PARKING": the count is 8 (7
 				// letters plus the closing space), 38 >= 36, so a newline. A word longer than the
 				// limit is never split.
-				if (_typingAnim_tmp_ii + _typingAnim_numOfLettersInLine >= maxNumOfLettersInLine)
+				if (nextWordLength + _typingAnim_numOfLettersInLine >= maxNumOfLettersInLine)
 				{
 					_typingAnim_numOfLettersInLine = 0;
 					_typingAnim_tx = _typingAnim_tx + "\n";
