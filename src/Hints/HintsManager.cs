@@ -480,7 +480,7 @@ namespace Hints
 				}
 
 				// A speed of 1 gives 0.05 s per letter, so a 36-letter line takes about 1.8 s.
-				typingSpeed = typingAnimSpeed / (float)20.0;
+				typingSpeed = typingAnimSpeed / 20.0f;
 				_typingAnimText = textToType;
 				maxNumOfLettersInLine = maxNumberOfLettersInLine;
 				StartCoroutine("TypingAnim");
